@@ -1,0 +1,40 @@
+using VRPlayer.Utils;
+using VRPlayer.MedaiPlayer;
+
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace VRPlayer.Scenes
+{
+    /// <summary>
+    /// Cancel always passes the back action to the Android activity. The handler is attached only
+    /// while this component is enabled.
+    /// </summary>
+    public class NoviceHelpScene : VRInteractionScene
+    {
+        public NoviceHelpScene(){
+
+        }
+
+        private void OnEnable()
+        {
+
+            UsedVRInput.OnCancel += HandleCancel;        
+        }
+
+        private void OnDisable()
+        {
+            UsedVRInput.OnCancel -= HandleCancel;
+        }
+
+        private void HandleCancel()
+        {
+
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            {
+                AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+                jo.Call("onBackPressed");
+            }
+        }
+    }
+}
