@@ -29,14 +29,14 @@ namespace VRPlayer.DataModels
          * get featured videos of category id
          * GET: /video/videos/?lang=0&category_id=1.
          */
-        private readonly string FEATURED_VIDEOS = HttpConstant.SERVER_ADDRESS + "/video/videos/?lang=" + currentLanguage + "&category_id=";
+        private readonly string FEATURED_VIDEOS = HttpConstant.SERVER_ADDRESS + "video/videos/?lang=" + currentLanguage + "&category_id=";
 
 
         /*
          * get featured video by video id
          * GET: /video/videos/{video_id}/?lang={lang}
          */
-        private readonly string FEATURED_VIDEO = HttpConstant.SERVER_ADDRESS + "/video/videos/";
+        private readonly string FEATURED_VIDEO = HttpConstant.SERVER_ADDRESS + "video/videos/";
 
 
         public FeaturedDataService(MedaiPlayer.VideoSourceManager manager)

@@ -16,6 +16,11 @@ namespace VRPlayer.Scenes
 
         }
 
+        void Start()
+        {
+            StartCoroutine(VideoSourceWrapper.Instance.NoviceHelpDataService.RequestNoviceVideo());
+        }
+
         private void OnEnable()
         {
 

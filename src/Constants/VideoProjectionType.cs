@@ -1,0 +1,9 @@
+namespace VRPlayer.Constants
+{
+    public enum VideoProjectionType
+    {
+        NONE,
+        _180,
+        _360
+    }
+}

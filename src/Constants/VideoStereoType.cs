@@ -1,0 +1,9 @@
+namespace VRPlayer.Constants
+{
+    public enum VideoStereoType
+    {
+        NONE,
+        LeftRight,
+        UpDown
+    }
+}

@@ -1,0 +1,6 @@
+namespace VRPlayer.GUIs {
+    public enum NUXHandMoveDirection {
+        X,
+        Y
+    }
+}
