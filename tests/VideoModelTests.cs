@@ -196,7 +196,7 @@ namespace VRPlayer.Tests
             java.util.ArrayList tracks = new java.util.ArrayList();
             tracks.add(new com.synovel.gallery_plugin.TrackInfo(0, "English, AAC"));
             tracks.add(new com.synovel.gallery_plugin.TrackInfo(2, "Chinese, AC3"));
-            TrackItem[] items = TrackItem.CreateFromAndroidJavaObject(new AndroidJavaObject(tracks));
+            TrackItem[] items = TrackItem.CreateFromAndroidJavaObject(AndroidJavaObject.Wrap(tracks));
             Assert.Equal(2, items.Length);
             Assert.Equal(2, items[1].Index);
             Assert.Equal("Chinese, AC3", items[1].InfoInline);
