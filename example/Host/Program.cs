@@ -4,10 +4,8 @@
 // at a time. End of input, `quit` or the activity's back action ends it.
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
-using System.Text;
 using System.Threading;
 using com.synovel.gallery_plugin;
 using com.unity3d.player;
@@ -129,7 +127,7 @@ public class Program {
                     }
                     return 0;
                 case "screen/1":
-                    Screen();
+                    PrintScreen();
                     return 0;
                 case "quit/1":
                     running = false;
@@ -146,17 +144,21 @@ public class Program {
         return float.Parse(text, CultureInfo.InvariantCulture);
     }
 
+    /// <summary>
+    /// Moves the gaze to the nth object of that name; with none there, the gaze looks away.
+    /// </summary>
     private static void Gaze(string name, int n) {
         GameObject target = Find(name, n, true);
-        if (target == null) {
-            Console.WriteLine("gaze: no active " + name + " " + n);
-            return;
-        }
         if (gazed != null) {
             gazed.Out();
         }
-        gazed = target.GetComponent<VRInteractiveItem>();
-        gazed.Over();
+        gazed = target != null ? target.GetComponent<VRInteractiveItem>() : null;
+        if (gazed != null) {
+            gazed.Over();
+        }
+        else {
+            Console.WriteLine("gaze: no active " + name + " " + n + ", looking away");
+        }
     }
 
     /// <summary>
@@ -176,7 +178,7 @@ public class Program {
     /// <summary>
     /// Prints the active objects, indented by depth, with their texts and material colors.
     /// </summary>
-    private static void Screen() {
+    private static void PrintScreen() {
         Console.WriteLine("== " + SceneManager.GetActiveScene().name + " ==");
         foreach (Transform candidate in UnityEngine.Object.FindObjectsOfType<Transform>()) {
             if (candidate.parent == null) {
@@ -189,18 +191,16 @@ public class Program {
         if (!node.gameObject.activeSelf) {
             return;
         }
-        StringBuilder line = new StringBuilder(new string(' ', 2 * depth) + node.name);
+        string line = new string(' ', 2 * depth) + node.name;
         UnityEngine.UI.Text text = node.GetComponent<UnityEngine.UI.Text>();
         GUIText guiText = node.GetComponent<GUIText>();
+        string shown = text != null ? text.text : guiText != null ? guiText.text : null;
+        if (!string.IsNullOrEmpty(shown)) {
+            line += " \"" + shown.Replace("\n", "\\n") + "\"";
+        }
         Renderer renderer = node.GetComponent<Renderer>();
-        if (text != null && !string.IsNullOrEmpty(text.text)) {
-            line.Append(" \"" + text.text.Replace("\n", "\\n") + "\"");
-        }
-        if (guiText != null && !string.IsNullOrEmpty(guiText.text)) {
-            line.Append(" \"" + guiText.text + "\"");
-        }
         if (renderer != null) {
-            line.Append(" " + renderer.material.color);
+            line += " " + renderer.material.color;
         }
         Console.WriteLine(line);
         for (int i = 0; i < node.childCount; i++) {
