@@ -1,7 +1,8 @@
-// Stand-in for the Unity player on the phone: fills the launch extras of the activity stand-in,
-// loads the first scene and runs frames in real time (~60 a second). Typed commands on standard
-// input stand in for the user's head, controller and eyes; they are handled between frames, one
-// at a time. End of input, `quit` or the activity's back action ends it.
+// The console host: a stand-in for the Unity editor's scenes (HostScenes.cs) and player loop on
+// the phone. It fills the launch extras of the activity stand-in, loads the first scene and runs
+// frames in real time (~60 a second). Typed commands on standard input stand in for the user's
+// head, controller and eyes; they are handled between frames, one at a time. End of input, `quit`
+// or the activity's back action ends it.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -200,7 +201,11 @@ public class Program {
         }
         Renderer renderer = node.GetComponent<Renderer>();
         if (renderer != null) {
-            line += " " + renderer.material.color;
+            line += " " + renderer.material.color + (renderer.material.mainTexture != null ? " textured" : "");
+        }
+        Vector3 angles = node.eulerAngles;
+        if (angles.x != 0f || angles.y != 0f || angles.z != 0f) {
+            line += " rotation " + angles;
         }
         Console.WriteLine(line);
         for (int i = 0; i < node.childCount; i++) {
