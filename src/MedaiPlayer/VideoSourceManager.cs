@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using VRPlayer.DataModels;
@@ -10,19 +11,20 @@ namespace VRPlayer.MedaiPlayer
     /// </summary>
     public class VideoSourceManager : Singleton<VideoSourceManager>
     {
-        private readonly Dictionary<MediaType, VideoCategory> videoCategoryDict = new Dictionary<MediaType, VideoCategory>()
-        {
-            { MediaType.LOCAL_VIDEO, new VideoCategory() },
-            { MediaType.FEATURED_VIDEO, new VideoCategory() },
-            { MediaType.AIR_PLAY_VIDEO, new VideoCategory() }
-        };
+        private readonly Dictionary<MediaType, VideoCategory> videoCategoryDict = new Dictionary<MediaType, VideoCategory>();
+        private readonly Dictionary<MediaType, List<VideoFolder>> videoFolderDict = new Dictionary<MediaType, List<VideoFolder>>();
 
-        private readonly Dictionary<MediaType, List<VideoFolder>> videoFolderDict = new Dictionary<MediaType, List<VideoFolder>>()
+        /// <summary>
+        /// Every category is present from the start, with no videos and no folders.
+        /// </summary>
+        void Awake()
         {
-            { MediaType.LOCAL_VIDEO, new List<VideoFolder>() },
-            { MediaType.FEATURED_VIDEO, new List<VideoFolder>() },
-            { MediaType.AIR_PLAY_VIDEO, new List<VideoFolder>() }
-        };
+            foreach (MediaType mediaType in Enum.GetValues(typeof(MediaType)))
+            {
+                videoCategoryDict.Add(mediaType, new VideoCategory());
+                videoFolderDict.Add(mediaType, new List<VideoFolder>());
+            }
+        }
 
         public LocalDataService LocalDataService { get; set; }
         public FeaturedDataService SampleDataService { get; set; }
