@@ -283,6 +283,18 @@ namespace VRPlayer.Tests
             Engine.RunFrame(1f / 60f);
             Assert.Equal("", text.text);
             Assert.Equal(0f, customer.position.y);
+
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                Support.RunUntil(() => output.ToString().Contains("Loaded Video: 4"));
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
         }
 
         [Fact]

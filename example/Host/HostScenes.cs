@@ -173,6 +173,8 @@ public static class HostScenes {
     static void Examples() {
         GameObject cube = Node("Cube", null, typeof(MeshRenderer), typeof(VRInteractiveItem));
         cube.AddComponent<GVRGazeInputExample>().vrInteractiveItem = cube.GetComponent<VRInteractiveItem>();
+        // The performance test measures the gallery search, which the video sources start.
+        VRPlayer.MedaiPlayer.VideoSourceWrapper.Instance.enabled = true;
         Node("PluginPerformanceTest", null, typeof(PluginPerformanceTest));
         GameObject customer = Node("Customer", null);
         Node("FailText", null, typeof(GUIText)).AddComponent<failscript>().customer = customer.transform;
