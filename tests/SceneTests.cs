@@ -45,6 +45,7 @@ namespace VRPlayer.Tests
         {
             UnityPlayerActivity.BackPressed -= OnBackPressed;
             service.Stop();
+            Assert.Null(Engine.LastException);
         }
 
         private void OnBackPressed()
