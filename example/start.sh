@@ -27,7 +27,6 @@ for port in "$SERVICE_PORT" "$LAN_PORT"; do
 done
 
 export WWW_HOSTS="api.video-service.example=127.0.0.1:$SERVICE_PORT"
-export PLAYER_PREFS_FILE=${PLAYER_PREFS_FILE:-$HOME/.vrplayer-prefs.json}
 set +e
 dotnet example/Host/bin/Debug/net10.0/Host.dll --videos "$PWD/example/videos" \
     --server "http://127.0.0.1:$LAN_PORT/" "$@"

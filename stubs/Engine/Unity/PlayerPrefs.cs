@@ -72,10 +72,5 @@ namespace UnityEngine {
                 Debug.LogError("PlayerPrefs: cannot write " + file + ": " + e.Message);
             }
         }
-
-        /// <summary>Host-facing: forgets the values read, so the next use reads PLAYER_PREFS_FILE again.</summary>
-        public static void Reload() {
-            store = null;
-        }
     }
 }

@@ -69,10 +69,6 @@ namespace UnityEngine {
             return buttons.Contains(buttonName);
         }
 
-        public static bool GetButton(string buttonName) {
-            return buttons.Contains(buttonName);
-        }
-
         /// <summary>Host-facing: the axis value for the next frame.</summary>
         public static void SetAxis(string axisName, float value) {
             axes[axisName] = value;
@@ -138,10 +134,6 @@ namespace UnityEngine {
             }
             GameObject go = asset as GameObject;
             return go != null ? go.GetComponent(systemTypeInstance) : null;
-        }
-
-        public static T Load<T>(string path) where T : Object {
-            return (T)Load(path, typeof(T));
         }
     }
 }
