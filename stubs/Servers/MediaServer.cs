@@ -11,7 +11,6 @@ using Newtonsoft.Json.Linq;
 
 namespace Servers {
     public class MediaServer : LoopbackServer {
-        private static readonly string[] VideoExtensions = { ".mp4", ".mkv", ".avi", ".mov", ".3gp", ".webm" };
         private readonly string root;
         private readonly int version;
         private readonly string uuid = Guid.NewGuid().ToString();
@@ -95,7 +94,7 @@ namespace Servers {
                 List<string> files = Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal).ToList();
                 List<string> subtitles = files.Where(f => f.EndsWith(".srt") || f.EndsWith(".ass")).Select(Path.GetFileName).ToList();
                 JArray names = new JArray();
-                foreach (string file in files.Where(f => VideoExtensions.Contains(Path.GetExtension(f).ToLowerInvariant()))) {
+                foreach (string file in files.Where(Mp4Header.IsVideo)) {
                     string relative = Relative(file);
                     names.Add(Escape(relative, "\\"));
                     videos.Add(JObject.FromObject(new {

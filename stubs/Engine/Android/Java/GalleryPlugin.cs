@@ -9,7 +9,6 @@ using UnityEngine;
 
 namespace com.synovel.gallery_plugin {
     public class GalleryPlugin {
-        private static readonly string[] VideoExtensions = { ".mp4", ".mkv", ".avi", ".mov", ".3gp", ".webm" };
 
         /// <summary>The device's video folder, set by the host; null or missing means no videos.</summary>
         public static string VideoFolder;
@@ -64,7 +63,7 @@ namespace com.synovel.gallery_plugin {
             EnumerationOptions options = new EnumerationOptions { RecurseSubdirectories = true, IgnoreInaccessible = true };
             foreach (string path in Directory.GetFiles(Path.GetFullPath(folder), "*", options).OrderBy(p => p, StringComparer.Ordinal)) {
                 try {
-                    if (VideoExtensions.Contains(Path.GetExtension(path).ToLowerInvariant())) {
+                    if (MediaFiles.Mp4Header.IsVideo(path)) {
                         videos.Add(new VideoMedia(path));
                     }
                 } catch (IOException) {

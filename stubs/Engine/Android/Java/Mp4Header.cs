@@ -6,6 +6,13 @@ using System.Text;
 
 namespace MediaFiles {
     internal static class Mp4Header {
+        private static readonly string[] VideoExtensions = { ".mp4", ".mkv", ".avi", ".mov", ".3gp", ".webm" };
+
+        /// <summary>Whether the file is a video, by its extension.</summary>
+        public static bool IsVideo(string path) {
+            return Array.IndexOf(VideoExtensions, Path.GetExtension(path).ToLowerInvariant()) >= 0;
+        }
+
         /// <summary>Seconds (mp4, mov, 3gp); 0 when not an mp4 or without an mvhd box.</summary>
         public static double ReadDurationSeconds(string path) {
             try {
