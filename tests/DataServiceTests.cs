@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using Fabric.Crashlytics;
 using PluginUtils;
 using Servers;
@@ -55,7 +56,8 @@ namespace VRPlayer.Tests
         {
             bool done = false;
             wrapper.StartCoroutine(Then(coroutine, () => done = true));
-            Support.RunUntil(() => done);
+            Support.RunUntil(() => done || Engine.LastException != null);
+            Assert.Null(Engine.LastException);
         }
 
         private static System.Collections.IEnumerator Then(System.Collections.IEnumerator coroutine, Action done)
@@ -109,6 +111,38 @@ namespace VRPlayer.Tests
             Assert.False(wrapper.SampleDataService.IsLoadedFeatured);
         }
 
+        /// <summary>The online service with category 1's videos and the help video gone.</summary>
+        private class FailingService : VideoServiceServer
+        {
+            public FailingService(int port) : base(port, Path.Combine(Support.RepoRoot, "stubs", "Servers", "data", "service.json")) { }
+
+            protected override void Handle(HttpListenerRequest request, HttpListenerResponse response)
+            {
+                if (request.QueryString["category_id"] == "1" || request.Url.AbsolutePath == "/guide/video/")
+                {
+                    SendNotFound(response);
+                }
+                else
+                {
+                    base.Handle(request, response);
+                }
+            }
+        }
+
+        [Fact]
+        public void FailingServiceRequestsAreSkipped()
+        {
+            int port = Start(new FailingService(Support.FreePort())).Port;
+            Environment.SetEnvironmentVariable("WWW_HOSTS", "api.video-service.example=127.0.0.1:" + port);
+            Run(wrapper.SampleDataService.RequestFeatureData());
+            Assert.Equal(new[] { "Scenery", "Sports" }, wrapper.SampleDataService.GetFeaturedCategories().Select(c => c.name));
+
+            Run(wrapper.SampleDataService.RequestFeatureVideoDataById("999"));
+            Assert.Null(manager.IntentVideo);
+            Run(wrapper.NoviceHelpDataService.RequestNoviceVideo());
+            Assert.Null(manager.NoviceHelpVideo);
+        }
+
         [Fact]
         public void NoviceHelpVideoIsFetched()
         {
@@ -147,6 +181,9 @@ namespace VRPlayer.Tests
             Assert.Equal(lan.Address + "/Movies/Sea%20Trip.srt", Videos(MediaType.AIR_PLAY_VIDEO).Single(v => v.Name == "Sea Trip.mp4").CurrentSubtitle);
             Run(wrapper.AirPlayDataService.DownloadLocalStreamingMetadata(city));
             Assert.Equal(125000, city.Duration);
+
+            Run(wrapper.AirPlayDataService.RefreshAirplayData());
+            Assert.Equal(4, Videos(MediaType.AIR_PLAY_VIDEO).Count);
         }
 
         [Fact]
@@ -163,6 +200,11 @@ namespace VRPlayer.Tests
             Run(wrapper.AirPlayDataService.RefreshAirplayData());
             Assert.Equal(2, Videos(MediaType.AIR_PLAY_VIDEO).Count);
             Directory.Delete(share, true);
+
+            lan.Stop();
+            Run(wrapper.AirPlayDataService.RefreshAirplayData());
+            Assert.Equal(2, Videos(MediaType.AIR_PLAY_VIDEO).Count);
+            Assert.NotNull(wrapper.AirPlayDataService.AirPlayError);
         }
 
         [Fact]

@@ -159,6 +159,7 @@ namespace VRPlayer.Tests
             video.InitJsonConvertDefaultSource();
             video.SetDefinition(VideoDefinitionType._4K);
             Assert.Null(video.CurrentSource);
+            Assert.Null(video.Path);
         }
 
         [Fact]

@@ -127,7 +127,7 @@ namespace VRPlayer.DataModels {
 
 
         /// <summary>
-        /// Does nothing when not connected.
+        /// Does nothing when not connected; a failed request keeps the list as it is.
         /// </summary>
         public IEnumerator RefreshAirplayData(){
             if (ConnectedServer != null) {
@@ -135,7 +135,15 @@ namespace VRPlayer.DataModels {
                 headers.Add ("Version", "1");
                 WWW www = new WWW (ConnectedServer.listEndpoint, new byte[1], headers);
                 yield return www;
-                ParseLocalStreamingDataV6(www);
+                if (!string.IsNullOrEmpty(www.error)) {
+                    AirPlayError = www.error;
+                    yield break;
+                }
+                if (ConnectedServer.version >= 1 && ConnectedServer.version <= 5) {
+                    ParseLocalStreamingData (www, new Uri (new Uri (ConnectedServer.address), "/"));
+                } else {
+                    ParseLocalStreamingDataV6(www);
+                }
             }
         }
 

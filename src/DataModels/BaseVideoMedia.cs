@@ -131,10 +131,10 @@ namespace VRPlayer.DataModels
 			set
 			{
 				// Clamped to [0, Duration]; with Duration 0 every value stores as 0. The
-				// comparison is against the cached field, so a write that equals the last value
-				// read is not persisted again.
+				// comparison is against the saved value, so a write that equals it is not
+				// persisted again.
 				var clampedValue = Math.Max(0, Math.Min(value, Duration));
-				if (lastWatched != clampedValue)
+				if (LastWatched != clampedValue)
 				{
 					lastWatched = (int) clampedValue;
 					PersistLastWatched();

@@ -74,9 +74,12 @@ namespace VRPlayer.DataModels
                 {                        
                     Uri featuredVideosUri = new Uri(FEATURED_VIDEOS + catetory.id);
                     www = new WWW(featuredVideosUri.AbsoluteUri);
-					// The error of each per-category request is not checked before its text is
-					// parsed.
 					yield return www;
+					// A category whose request fails is skipped; the others still load.
+					if (!string.IsNullOrEmpty(www.error))
+					{
+						continue;
+					}
 					FeaturedVideos featuredVideos = null;
                     featuredVideos = JsonUtility.FromJson<FeaturedVideos>(www.text);
                     foreach (FeaturedVideoMedia videoMedia in featuredVideos.results)
@@ -89,13 +92,18 @@ namespace VRPlayer.DataModels
         }
 
 		/// <summary>
-		/// Coroutine that parses a single video and sets it as the manager's intent video.
+		/// Coroutine that parses a single video and sets it as the manager's intent video; a failed
+		/// request sets nothing.
 		/// </summary>
 		public IEnumerator RequestFeatureVideoDataById(string videoId)
         {
             Uri featuredVideoUri = new Uri(FEATURED_VIDEO + videoId + "/?lang=" + currentLanguage);
             WWW www = new WWW(featuredVideoUri.AbsoluteUri);
             yield return www;
+            if (!string.IsNullOrEmpty(www.error) || string.IsNullOrEmpty(www.text))
+            {
+                yield break;
+            }
             FeaturedVideoMedia video = null;
             video = JsonUtility.FromJson<FeaturedVideoMedia>(www.text);
             video.InitJsonConvertDefaultSource();

@@ -62,13 +62,13 @@ namespace VRPlayer.DataModels
 		}
 
 		/*
-		 * Overrides BaseVideoMedia.Path
+		 * Overrides BaseVideoMedia.Path: the current source's url, else the stored path.
 		 */
 		public override string Path
 		{
 			get
 			{
-				return CurrentSource.url;
+				return CurrentSource != null ? CurrentSource.url : base.Path;
 			}
 		}
 

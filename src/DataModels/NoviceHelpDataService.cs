@@ -45,13 +45,14 @@ namespace VRPlayer.DataModels
             Uri noviceVideoUri = new Uri(NOVICE_HELP);
             WWW www = new WWW(noviceVideoUri.AbsoluteUri);
             yield return www;
-            if (!string.IsNullOrEmpty(www.text))
+            if (string.IsNullOrEmpty(www.error) && !string.IsNullOrEmpty(www.text))
             {
                 FeaturedVideoMedia video = null;
                 video = JsonUtility.FromJson<FeaturedVideoMedia>(www.text);
                 video.InitJsonConvertDefaultSource();
                 videoSourceManager.NoviceHelpVideo = video;
             }                               
+            www.Dispose();
         }
 
     }
