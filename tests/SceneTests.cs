@@ -157,6 +157,10 @@ namespace VRPlayer.Tests
             VideoSourceWrapper.Instance.SetVideoBrowseStyle(VideoBrowseStyle.FolderStyle);
             Load("MainMenu");
             GameObject movies = Tiles("MainMenuFolderItem", 3).Single(t => Title(t) == "Movies");
+            // City has no thumbnail and keeps the icon in its slot; Sea Trip's fills the next one.
+            MainMenuFolderItem folder = movies.GetComponent<MainMenuFolderItem>();
+            Support.RunUntil(() => folder.thumbnailRenders[1].material.mainTexture != folder.defaultIconTexture);
+            Assert.Same(folder.defaultIconTexture, folder.thumbnailRenders[0].material.mainTexture);
             Click(movies);
             Assert.Equal(2, Tiles("MainMenuVideoItem", 2).Length);
             Engine.RunFrame(1f / 60f);

@@ -80,12 +80,13 @@ namespace VRPlayer.GUIs {
         }
 
         private IEnumerator UpdateThumbnail() {
-            BaseVideoMedia videoMedia = videoFolder.VideoMediaList[loadedIndex];
+            int index = loadedIndex++;
+            BaseVideoMedia videoMedia = videoFolder.VideoMediaList[index];
             if (videoMedia.ThumbnailPath != null && !String.Empty.Equals(videoMedia.ThumbnailPath)) {
                 string path = videoMedia.ThumbnailPath;
                 // Remote thumbnails are not fetched here; the slot still gets whatever Thumbnail
                 // the media already holds.
-                if (path != string.Empty && !path.StartsWith("http://")) {
+                if (path != string.Empty && !path.StartsWith("http://") && !path.StartsWith("https://")) {
                     WWW www = new WWW("file://" + path);
                     yield return www;
 
@@ -99,13 +100,13 @@ namespace VRPlayer.GUIs {
                         Crashlytics.RecordCustomException("WWWTextureException", string.Empty, string.Empty + e);
                         DebugUtil.LogError("Unable to read www texture from file: " + path + " exception:" + e);
                     }
+                    www.Dispose();
                 }
 
                 // Guards the renderer array, since the folder may hold more videos than there are
                 // thumbnail slots.
-                if (loadedIndex < thumbnailRenders.Length) {
-                    thumbnailRenders[loadedIndex].material.mainTexture = videoMedia.Thumbnail;
-                    loadedIndex ++;
+                if (index < thumbnailRenders.Length) {
+                    thumbnailRenders[index].material.mainTexture = videoMedia.Thumbnail;
                 }
             }
         }
@@ -115,9 +116,9 @@ namespace VRPlayer.GUIs {
             // pop up or pop back can start on the very next frame.
             isPlayingHoverAnimation &= vrInteractiveItem.IsOver == wasHovered;
 
-            // Starts one thumbnail load per frame while unloaded slots remain; loadedIndex only
-            // advances after a load finishes, so several coroutines may be running for the same
-            // index meanwhile.
+            // Starts one thumbnail load per frame while unloaded slots remain; loadedIndex advances
+            // as each load starts, so every video is loaded once, into its own slot, and one
+            // without a thumbnail leaves its slot at the default icon.
             if (loadedIndex < videoFolder.VideoMediaList.Count &&
                 loadedIndex < thumbnailRenders.Length) {
                 StartCoroutine(UpdateThumbnail());

@@ -93,10 +93,11 @@ namespace VRPlayer.GUIs {
         WWW www;
 
         /// <summary>
-        /// Disposing the pending request ends an in-flight load, and clearing the flag keeps Update
-        /// from starting another.
+        /// Stops the load under way (also while it waits to start), disposing its request, and
+        /// clearing the flag keeps Update from starting another.
         /// </summary>
         public void StopUpdateThumbnail() {
+            StopAllCoroutines();
             if (www != null) {
                 www.Dispose();
                 www = null;
@@ -109,9 +110,9 @@ namespace VRPlayer.GUIs {
         /// </summary>
         private IEnumerator LoadImage() {
             string path = videoMedia.ThumbnailPath;
-            // Local paths need the file scheme; anything else, including http and the empty
+            // Local paths need the file scheme; anything else, including http, https and the empty
             // string, goes to WWW as given.
-            if (path != string.Empty && !path.StartsWith("http://")) {
+            if (path != string.Empty && !path.StartsWith("http://") && !path.StartsWith("https://")) {
                 www = new WWW("file://" + path);
             } else {
                 www = new WWW(path);
@@ -121,6 +122,7 @@ namespace VRPlayer.GUIs {
             if (string.IsNullOrEmpty(www.error)) {
                 videoMedia.Thumbnail = www.texture;
             }
+            www.Dispose();
         }
 
         void OnEnable() {
