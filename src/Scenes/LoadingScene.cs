@@ -129,6 +129,8 @@ using System.Collections.Generic;
                 videoId = jo.Call<string>("getFeaturedVideoId");
                 airPlayVideoPath = jo.Call<string>("getAirPlayVideoPath");
                 server = jo.Call<string>("getServer");
+                jo.Dispose();
+                jc.Dispose();
                 if (!string.IsNullOrEmpty(server))
                 {
                     VideoSourceWrapper.Instance.AirPlayDataService.LoadedAirPlayServer = server;

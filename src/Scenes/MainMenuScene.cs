@@ -156,6 +156,7 @@ namespace VRPlayer.Scenes
                 {
                     AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
                     jo.Call("onBackPressed");
+                    jo.Dispose();
                 }
             }
         }

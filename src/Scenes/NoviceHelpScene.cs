@@ -39,6 +39,7 @@ namespace VRPlayer.Scenes
             {
                 AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
                 jo.Call("onBackPressed");
+                jo.Dispose();
             }
         }
     }
