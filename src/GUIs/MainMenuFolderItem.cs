@@ -103,11 +103,8 @@ namespace VRPlayer.GUIs {
                     www.Dispose();
                 }
 
-                // Guards the renderer array, since the folder may hold more videos than there are
-                // thumbnail slots.
-                if (index < thumbnailRenders.Length) {
-                    thumbnailRenders[index].material.mainTexture = videoMedia.Thumbnail;
-                }
+                // Update starts a load only for an index that has a slot.
+                thumbnailRenders[index].material.mainTexture = videoMedia.Thumbnail;
             }
         }
 
