@@ -29,7 +29,7 @@ namespace VRPlayer.Tests
         {
             Support.Reset();
             int port = Support.FreePort();
-            Start(new VideoServiceServer(port, Path.Combine(Support.RepoRoot, "stubs", "Servers", "data", "service.json")));
+            Start(new VideoServiceServer(port, Support.ServiceData));
             Environment.SetEnvironmentVariable("WWW_HOSTS", "api.video-service.example=127.0.0.1:" + port);
             wrapper = VideoSourceWrapper.Instance;
             manager = VideoSourceManager.Instance;
@@ -114,7 +114,7 @@ namespace VRPlayer.Tests
         /// <summary>The online service with category 1's videos and the help video gone.</summary>
         private class FailingService : VideoServiceServer
         {
-            public FailingService(int port) : base(port, Path.Combine(Support.RepoRoot, "stubs", "Servers", "data", "service.json")) { }
+            public FailingService(int port) : base(port, Support.ServiceData) { }
 
             protected override void Handle(HttpListenerRequest request, HttpListenerResponse response)
             {

@@ -35,7 +35,7 @@ namespace VRPlayer.Tests
                 registered = true;
             }
             int port = Support.FreePort();
-            service = new VideoServiceServer(port, Path.Combine(Support.RepoRoot, "stubs", "Servers", "data", "service.json"));
+            service = new VideoServiceServer(port, Support.ServiceData);
             service.Start();
             Environment.SetEnvironmentVariable("WWW_HOSTS", "api.video-service.example=127.0.0.1:" + port);
             UnityPlayerActivity.BackPressed += OnBackPressed;

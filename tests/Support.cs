@@ -17,6 +17,7 @@ namespace VRPlayer.Tests
     {
         public static readonly string RepoRoot = FindRepoRoot();
         public static readonly string Videos = Path.Combine(RepoRoot, "example", "videos");
+        public static readonly string ServiceData = Path.Combine(RepoRoot, "stubs", "Servers", "data", "service.json");
 
         private static string FindRepoRoot()
         {
