@@ -82,19 +82,17 @@ namespace VRPlayer.DataModels
 				OnPublishVideoMedia (videoMedia);
 			}
 
-            string eventName = "video_loaded";
             var eventValues = new Dictionary<string, object>();
             eventValues.Add("video_count", manager.CurrentVideoCount());
             eventValues.Add("sdk", ClientDeviceUtils.GetVRSDKType());
             eventValues.Add("device", ClientDeviceUtils.GetDeviceType());
-            Analytics.CustomEvent(eventName, eventValues);
+            Analytics.CustomEvent(TrackingDataEventType.VIDEO_LOADED, eventValues);
 
-            string answerEventName = "video_loaded";
             var attributes = new Dictionary<string, object>();
             attributes.Add("video_count", manager.CurrentVideoCount());
             attributes.Add("sdk", ClientDeviceUtils.GetVRSDKType());
             attributes.Add("device", ClientDeviceUtils.GetDeviceType());
-            Answers.LogCustom(answerEventName, attributes);
+            Answers.LogCustom(TrackingDataEventType.VIDEO_LOADED, attributes);
         }
 
         /*

@@ -1,4 +1,5 @@
 using UnityEngine;
+using VRPlayer.Constants;
 using VRPlayer.Scenes;
 using VRStandardAssets.Utils;
 
@@ -33,7 +34,7 @@ namespace VRPlayer.GUIs {
         // Use this for initialization
         private void Start() {
             // The tour shows only on first use; the key is written when the last step is passed.
-            if (PlayerPrefs.HasKey("FINISHED_MAIN_MENU_NUX_PREF_KEY") || steps == null) {
+            if (PlayerPrefs.HasKey(PlayerPrefKey.FINISHED_MAIN_MENU_NUX_PREF_KEY) || steps == null) {
                 gameObject.SetActive(false);
             }
             else {
@@ -73,7 +74,7 @@ namespace VRPlayer.GUIs {
                 // Passing the last step ends the tour and records it so it never shows again.
                 gameObject.SetActive(false);
 
-                PlayerPrefs.SetInt("FINISHED_MAIN_MENU_NUX_PREF_KEY", 1);
+                PlayerPrefs.SetInt(PlayerPrefKey.FINISHED_MAIN_MENU_NUX_PREF_KEY, 1);
 
             }
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.UI;
+using VRPlayer.Constants;
 using VRPlayer.DataModels;
 using VRPlayer.MedaiPlayer;
 using VRStandardAssets.Utils;
@@ -83,7 +84,7 @@ namespace VRPlayer.GUIs {
                 return;
             }
 
-            PluginUtils.Umeng.Event("unity_click_switch_browser_mode");
+            PluginUtils.Umeng.Event(UmengEventType.UNITY_CLICK_SWITCH_BROWSER_MODE);
 
             if (VideoSourceWrapper.Instance.IsFlatStyle()) {
                 VideoSourceWrapper.Instance.SetVideoBrowseStyle(VideoBrowseStyle.FolderStyle);
@@ -99,25 +100,23 @@ namespace VRPlayer.GUIs {
 
             //Unity
             {
-                string eventName = "browse_style_click";
                 // Optional: set custom params
                 Dictionary<string, object> customParams = new Dictionary<string, object>();
                 // Logged after the switch, so the value is the newly chosen style.
                 customParams.Add("set_to",
                     VideoSourceWrapper.Instance.GetVideoBrowseStyle().ToString());
-                Analytics.CustomEvent(eventName, customParams);
+                Analytics.CustomEvent(TrackingDataEventType.BROWSE_STYLE_CLICK, customParams);
             }
 
             //Answers
             {
 
-                string eventName = "browse_style_click";
                 // Optional: set custom params
                 Dictionary<string, object> customParams = new Dictionary<string, object>();
                 customParams.Add("set_to",
                     VideoSourceWrapper.Instance.GetVideoBrowseStyle().ToString());
                 //"set_to" : "FlatStyle/FolderStyle"
-                Answers.LogCustom(eventName, customParams);
+                Answers.LogCustom(TrackingDataEventType.BROWSE_STYLE_CLICK, customParams);
             }
         }
     }

@@ -1,3 +1,4 @@
+using VRPlayer.Constants;
 using VRPlayer.Utils;
 using VRPlayer.MedaiPlayer;
 
@@ -103,14 +104,14 @@ using System.Collections.Generic;
                 
                 // The key persists in PlayerPrefs, so the first-open event is sent once until
                 // prefs are cleared.
-                if (!PlayerPrefs.HasKey("FIRST_OPEN_APP"))
+                if (!PlayerPrefs.HasKey(PlayerPrefKey.FIRST_OPEN_APP))
                 {
-                    PlayerPrefs.SetString("FIRST_OPEN_APP", "FIRST_OPEN_APP");
-                    PluginUtils.Umeng.Event("unity_first_open_app");
+                    PlayerPrefs.SetString(PlayerPrefKey.FIRST_OPEN_APP, "FIRST_OPEN_APP");
+                    PluginUtils.Umeng.Event(UmengEventType.UNITY_FIRST_OPEN_APP);
                 }
 
                 Dictionary<string, string> multiLanguageParam = new Dictionary<string, string>();
-                PluginUtils.Umeng.Event("unity_multi_language", multiLanguageParam);
+                PluginUtils.Umeng.Event(UmengEventType.UNITY_MULTI_LANGUAGE, multiLanguageParam);
                
                 
             }
@@ -118,17 +119,16 @@ using System.Collections.Generic;
             // Use this for initialization
             void Start()
             {
-                AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                AndroidJavaClass jc = new AndroidJavaClass(PluginConstant.UNITY_PLAYER);
                 AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 
                 // Launch parameters come from Java methods on the current Android activity.
                 // TryLoadMainMenu picks the target scene from them.
                 intentVideoPath = jo.Call<string>("getIntentVideoPath");
-                string server = null;
 
                 videoId = jo.Call<string>("getFeaturedVideoId");
                 airPlayVideoPath = jo.Call<string>("getAirPlayVideoPath");
-                server = jo.Call<string>("getServer");
+                string server = jo.Call<string>("getServer");
                 jo.Dispose();
                 jc.Dispose();
                 if (!string.IsNullOrEmpty(server))
@@ -140,42 +140,38 @@ using System.Collections.Generic;
                 // FlatStyle is used when no preference is stored and is passed as the parse
                 // fallback. The wrapper is only updated when a preference exists.
                 VideoBrowseStyle browseStyle = VideoBrowseStyle.FlatStyle;
-                if (PlayerPrefs.HasKey("BROWSE_STYLE_PREF_KEY"))
+                if (PlayerPrefs.HasKey(PlayerPrefKey.BROWSE_STYLE_PREF_KEY))
                 {
-                    browseStyle = EnumUtils.TryParseEnum<VideoBrowseStyle>(PlayerPrefs.GetString("BROWSE_STYLE_PREF_KEY"), VideoBrowseStyle.FlatStyle);
+                    browseStyle = EnumUtils.TryParseEnum<VideoBrowseStyle>(PlayerPrefs.GetString(PlayerPrefKey.BROWSE_STYLE_PREF_KEY), VideoBrowseStyle.FlatStyle);
                     VideoSourceWrapper.Instance.SetVideoBrowseStyle(browseStyle);
                 }
 
                 //unity_analytics
-                string eventName = "browse_style";
                 // The same two events go to both Unity Analytics and Fabric Answers with identical
                 // names and parameters.
                 Dictionary<string, object> parameter = new Dictionary<string, object>();
                 parameter.Add("style", browseStyle.ToString());
-                Analytics.CustomEvent(eventName, parameter);
+                Analytics.CustomEvent(TrackingDataEventType.BROWSE_STYLE, parameter);
 
-                eventName = "user_login";
                 parameter = new Dictionary<string, object>();
-                parameter.Add("store", "wandoujia");
+                parameter.Add("store", Config.CurrentPublisherStore);
                 parameter.Add("sdk", ClientDeviceUtils.GetVRSDKType());
                 parameter.Add("device", ClientDeviceUtils.GetDeviceType());
-                Analytics.CustomEvent(eventName, parameter);
+                Analytics.CustomEvent(TrackingDataEventType.USER_LOGIN, parameter);
  
                 //fabric answers
-                eventName = "browse_style";
                 parameter = new Dictionary<string, object>();
                 parameter.Add("style", browseStyle.ToString());
-                Answers.LogCustom(eventName, parameter);
+                Answers.LogCustom(TrackingDataEventType.BROWSE_STYLE, parameter);
 
-                eventName = "user_login";
                 parameter = new Dictionary<string, object>();
-                parameter.Add("store", "wandoujia");
+                parameter.Add("store", Config.CurrentPublisherStore);
                 parameter.Add("sdk", ClientDeviceUtils.GetVRSDKType());
                 parameter.Add("device", ClientDeviceUtils.GetDeviceType());
-                Answers.LogCustom(eventName, parameter);
+                Answers.LogCustom(TrackingDataEventType.USER_LOGIN, parameter);
 
                 
-                PluginUtils.Umeng.Event("unity_launch_vr");
+                PluginUtils.Umeng.Event(UmengEventType.UNITY_LAUNCH_VR);
                 
                 StartCoroutine(TryLoadMainMenu());
                 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using VRPlayer.Constants;
 using VRPlayer.GUIs;
 using VRPlayer.MedaiPlayer;
 using VRPlayer.Utils;
@@ -152,7 +153,7 @@ namespace VRPlayer.Scenes
             }
             else
             {
-                using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+                using (AndroidJavaClass jc = new AndroidJavaClass(PluginConstant.UNITY_PLAYER))
                 {
                     AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
                     jo.Call("onBackPressed");

@@ -1,3 +1,4 @@
+using VRPlayer.Constants;
 using VRPlayer.Utils;
 using VRPlayer.MedaiPlayer;
 
@@ -35,7 +36,7 @@ namespace VRPlayer.Scenes
         private void HandleCancel()
         {
 
-            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaClass jc = new AndroidJavaClass(PluginConstant.UNITY_PLAYER))
             {
                 AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
                 jo.Call("onBackPressed");
