@@ -68,8 +68,7 @@ namespace VRPlayer.DataModels
             yield return www;
             if (string.IsNullOrEmpty(www.error))
             {
-				FeaturedCategories featuredCategories = null;
-               featuredCategories = JsonUtility.FromJson<FeaturedCategories>(www.text);
+                FeaturedCategories featuredCategories = JsonUtility.FromJson<FeaturedCategories>(www.text);
                 foreach (FeaturedCategory catetory in featuredCategories.results)
                 {                        
                     Uri featuredVideosUri = new Uri(FEATURED_VIDEOS + catetory.id);
@@ -80,8 +79,7 @@ namespace VRPlayer.DataModels
 					{
 						continue;
 					}
-					FeaturedVideos featuredVideos = null;
-                    featuredVideos = JsonUtility.FromJson<FeaturedVideos>(www.text);
+                    FeaturedVideos featuredVideos = JsonUtility.FromJson<FeaturedVideos>(www.text);
                     foreach (FeaturedVideoMedia videoMedia in featuredVideos.results)
                     {
                         videoMedia.InitJsonConvertDefaultSource();
@@ -104,8 +102,7 @@ namespace VRPlayer.DataModels
             {
                 yield break;
             }
-            FeaturedVideoMedia video = null;
-            video = JsonUtility.FromJson<FeaturedVideoMedia>(www.text);
+            FeaturedVideoMedia video = JsonUtility.FromJson<FeaturedVideoMedia>(www.text);
             video.InitJsonConvertDefaultSource();
 			videoSourceManager.IntentVideo = video;
         }
@@ -131,20 +128,20 @@ namespace VRPlayer.DataModels
         {
 			List<FeaturedCategory> featuredCategories = GetFeaturedCategories();
             int count = featuredCategories.Count;
-            int seccondCount = 0;
+            int firstCount = 0;
             for (int i = 0; i < 2 && i < count; i++)
             {
 				List<BaseVideoMedia> featuredVideos = GetFeaturedVideosByCategory(featuredCategories[i]);
                 if (i == 0)
                 {
-                    seccondCount = featuredVideos.Count;
+                    firstCount = featuredVideos.Count;
                 }
                 else
                 {
 					List<BaseVideoMedia> preFeaturedVideos = GetFeaturedVideosByCategory(featuredCategories[i - 1]);
                     return featuredVideos[index - preFeaturedVideos.Count]; 
                 }                
-                if (seccondCount > index)
+                if (firstCount > index)
                 {
                     return featuredVideos[index];
                 }

@@ -47,8 +47,7 @@ namespace VRPlayer.DataModels
             yield return www;
             if (string.IsNullOrEmpty(www.error) && !string.IsNullOrEmpty(www.text))
             {
-                FeaturedVideoMedia video = null;
-                video = JsonUtility.FromJson<FeaturedVideoMedia>(www.text);
+                FeaturedVideoMedia video = JsonUtility.FromJson<FeaturedVideoMedia>(www.text);
                 video.InitJsonConvertDefaultSource();
                 videoSourceManager.NoviceHelpVideo = video;
             }                               

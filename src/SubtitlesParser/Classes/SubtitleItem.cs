@@ -25,8 +25,6 @@ namespace SubtitlesParser.Classes
 
             } while (inputStream.CanRead && readBytes > 0);
 
-            outputStream.ToArray();
-
             return outputStream;
         }
     }
@@ -53,8 +51,7 @@ namespace SubtitlesParser.Classes
             var endTimeSpan   = new TimeSpan(0, 0, 0, 0,   this.EndTime);
 
             // An item with no lines ends right after ": ".
-            var result = string.Format("{0} --> {1}: {2}", startTimeSpan.ToString(), endTimeSpan.ToString(), string.Join(Environment.NewLine, this.Lines.ToArray()));
-            return result;
+            return string.Format("{0} --> {1}: {2}", startTimeSpan.ToString(), endTimeSpan.ToString(), string.Join(Environment.NewLine, this.Lines.ToArray()));
         }
     }
 }
