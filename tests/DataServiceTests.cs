@@ -16,7 +16,7 @@ using Xunit;
 namespace VRPlayer.Tests
 {
     /// <summary>
-    /// The data jobs through the services VideoSourceWrapper creates, against the stand-ins of the
+    /// The data services that VideoSourceWrapper creates, run against the stand-ins of the
     /// phone, the online service and the LAN media server on loopback ports.
     /// </summary>
     public class DataServiceTests : IDisposable

@@ -18,7 +18,7 @@ using Xunit;
 namespace VRPlayer.Tests
 {
     /// <summary>
-    /// The scene jobs through the host's scene builders and the engine's frame loop.
+    /// The scenes, run through the host's scene builders and the engine's frame loop.
     /// </summary>
     public class SceneTests : IDisposable
     {
